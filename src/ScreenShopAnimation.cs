@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ScreenShopAnimation
+{
+	/// <summary>
+	/// open is 0, so an unset value of this enum means open.
+	/// </summary>
+	open,
+	close
+}
