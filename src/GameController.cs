@@ -43,6 +43,7 @@ public class GameController : Singleton<GameController> {
     private void Start() {
         _hudController.gameObject.SetActive(false);
         _canPlay = false;
+        SettingsController.OnDisplayTuto += _tutorialController.DisplayTutorial;
     }
 
     private void Update() {
@@ -94,6 +95,7 @@ public class GameController : Singleton<GameController> {
     }
 
     private void OnDestroy() {
+        SettingsController.OnDisplayTuto -= _tutorialController.DisplayTutorial;
     }
 
     public void StartGame() {
@@ -137,10 +139,7 @@ public class GameController : Singleton<GameController> {
     }
 
     public void OnClickPause() {
-        // The pause state only changes while something is subscribed to OnGamePause.
-        if (OnGamePause != null) {
-            _isPaused = !_isPaused;
-            OnGamePause(_isPaused);
-        }
+        _isPaused = !_isPaused;
+        OnGamePause?.Invoke(_isPaused);
     }
 }

@@ -26,7 +26,7 @@ public class TutorialController : MonoBehaviour
         _animator.SetTrigger(TutorialAnimation.open.ToString());
     }
 
-    private void HideTutorial()
+    public void HideTutorial()
     {
         _animator.SetTrigger(TutorialAnimation.close.ToString());
     }
