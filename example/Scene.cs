@@ -71,7 +71,7 @@ public class Scene {
         if (Singleton<GameController>.Instance.CanPlay) {
             string[,] cells = new string[Constants.ROW, Constants.COL];
             foreach (BlockController block in Object.FindObjectsOfType<BlockController>()) {
-                cells[block.Row, block.Col] = block.IsEnemy ? block.BlockType.ToString() : block.BlockType + "(" + Get(block, "_ResourceRender").sprite.name + ")";
+                cells[block.Row, block.Col] = Cell(block);
             }
             foreach (GameObject lava in Object.FindObjectsOfType<LavaController>().Select(l => l.gameObject)) {
                 Vector3 position = lava.transform.position;
@@ -92,7 +92,10 @@ public class Scene {
         return show.ToString();
     }
 
-    private static SpriteRenderer Get(BlockController block, string field) => (SpriteRenderer)typeof(BlockController).GetField(field, FIELDS).GetValue(block);
+    /// <summary>What a cell shows: an enemy's type, or a resource's type and damage sprite.</summary>
+    public static string Cell(BlockController block) {
+        return block.IsEnemy ? block.BlockType.ToString() : block.BlockType + "(" + ((SpriteRenderer)Field(typeof(BlockController), "_ResourceRender").GetValue(block)).sprite.name + ")";
+    }
 
     private void Build() {
         GameObject canvasObject = Go("Canvas", null, true, true);
@@ -287,7 +290,7 @@ public class Scene {
     private static AudioClip Sound(string name, float length) => new AudioClip { name = name, length = length };
 
     /// <summary>Adds a component and sets its serialized fields by name, as Unity's loader does.</summary>
-    private static T Add<T>(GameObject gameObject, params object[] fields) where T : Component {
+    public static T Add<T>(GameObject gameObject, params object[] fields) where T : Component {
         T component = gameObject.AddComponent<T>();
         Set(component, fields);
         return component;
