@@ -1,5 +1,7 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,5 +16,35 @@ public class LocalizationTests {
 
         Assert.Equal("Level 2", controller.GetLocalizedTextValue("level", 2));
         Assert.Equal("#missing#", controller.GetLocalizedTextValue("missing"));
+    }
+
+    [Fact]
+    public void AnUnknownLanguageFallsBackToEnglish() {
+        Host.Clear();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        Application.systemLanguage = SystemLanguage.French;
+        var controller = new GameObject("LocalizationController").AddComponent<LocalizationController>();
+        Host.Load();
+        Application.systemLanguage = SystemLanguage.English;
+
+        Assert.Equal("Level 3", controller.GetLocalizedTextValue("level", 3));
+    }
+
+    [Fact]
+    public void LocalizedTextFillsItselfOnStartAndAgainWhenTheLanguageChanges() {
+        Scene scene = TestScene.Load();
+        LocalizedText localized = Scene.Add<LocalizedText>(new GameObject("Label"), "_key", "level", "_isUpperCase", true);
+        Text text = localized.uiText;
+        Assert.Equal("", text.text);
+        Host.Frame();
+        Assert.Equal("LEVEL {0}", text.text);
+
+        localized.UpdateValues(4);
+        text.text = "stale";
+        Singleton<LocalizationController>.Instance.ChangeLanguage(SystemLanguage.French);
+        Assert.Equal("LEVEL 4", text.text);
+
+        Object.Destroy(localized.gameObject);
+        Singleton<LocalizationController>.Instance.ChangeLanguage(SystemLanguage.English);
     }
 }

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class PoolTests {
+    private static SoundController LoadSoundController() {
+        Host.Clear();
+        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+        var sound = new GameObject("SoundController").AddComponent<SoundController>();
+        Host.Load();
+        return sound;
+    }
+
+    private static void Frames(int count) {
+        for (int i = 0; i < count; i++) {
+            Host.Frame();
+        }
+    }
+
+    [Fact]
+    public void PlaySoundTakesAFreeSourceAndFreesItAfterTheClip() {
+        SoundController sound = LoadSoundController();
+        var clip = new AudioClip { name = "soundHit", length = 0.5f };
+        sound.PlaySound(new List<AudioClip> { clip }, 0.5f);
+
+        AudioSource source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip == clip);
+        Assert.True(source.isPlaying);
+        Assert.Equal(0.5f, source.volume);
+        Assert.True(sound.IsPlaying(clip));
+        Frames(31);
+        Assert.Null(source.clip);
+        Assert.Equal(5, Object.FindObjectsOfType<AudioSource>().Length);
+    }
+
+    [Fact]
+    public void FadeSoundStepsTheVolumeToItsTargetAndStopSoundFreesTheSource() {
+        SoundController sound = LoadSoundController();
+        var music = new AudioClip { name = "musicTheme", length = 60f };
+        sound.PlaySound(new List<AudioClip> { music }, 1f, true);
+        AudioSource source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip == music);
+
+        sound.FadeSound(music, 0.3f, 0.25f);
+        Frames(1);
+        Assert.Equal(0.75f, source.volume);
+        Frames(2);
+        Assert.Equal(0.3f, source.volume);
+        Frames(1);
+        Assert.Equal(0.3f, source.volume);
+
+        sound.StopSound(music);
+        Assert.False(source.isPlaying);
+        Assert.Null(source.clip);
+    }
+
+    [Fact]
+    public void TheSoundPoolGrowsToFifteenAndNoFurther() {
+        SoundController sound = LoadSoundController();
+        var clip = new AudioClip { name = "soundTick", length = 1f };
+        for (int i = 0; i < 20; i++) {
+            sound.PlaySound(new List<AudioClip> { clip });
+        }
+
+        Assert.Equal(15, Object.FindObjectsOfType<AudioSource>().Length);
+        Assert.Equal(15, Object.FindObjectsOfType<AudioSource>().Count(s => s.isPlaying));
+        Frames(61);
+        Assert.Equal(5, Object.FindObjectsOfType<AudioSource>().Length);
+    }
+
+    [Fact]
+    public void PoolObjectsAreFoundWhileInactiveAndOnlyAnExpandingItemGrows() {
+        Host.Clear();
+        GameObject coin = Host.Prefab(new GameObject("Coin") { tag = "Coin" });
+        GameObject gem = Host.Prefab(new GameObject("Gem"));
+        var pool = new GameObject("Pool").AddComponent<PoolObjectController>();
+        pool.itemsToPool = new List<PoolObjectItem> {
+            new PoolObjectItem { objectToPool = coin, amountToPool = 1, shouldExpand = true },
+            new PoolObjectItem { objectToPool = gem, amountToPool = 1, shouldExpand = false }
+        };
+        Host.Load();
+        Host.Frame();
+
+        GameObject firstCoin = pool.GetPooledObjectByTag("Coin");
+        Assert.False(firstCoin.activeSelf);
+        Assert.Same(firstCoin, pool.GetPooledObjectByTag("Coin"));
+        firstCoin.SetActive(true);
+        GameObject secondCoin = pool.GetPooledObjectByTag("Coin");
+        Assert.NotSame(firstCoin, secondCoin);
+        Assert.Equal(3, pool.GetAllPooledObject().Count);
+
+        GameObject firstGem = pool.GetPooledObjectByName("Gem");
+        Assert.Equal("Gem(Clone)", firstGem.name);
+        firstGem.SetActive(true);
+        Assert.Null(pool.GetPooledObjectByName("Gem"));
+        Assert.Null(pool.GetPooledObjectByTag("Untagged"));
+    }
+}
