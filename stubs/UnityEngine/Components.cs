@@ -22,7 +22,6 @@ namespace UnityEngine {
     }
 
     public class Renderer : Component {
-        public bool enabled = true;
         public int sortingOrder;
     }
 
@@ -66,7 +65,6 @@ namespace UnityEngine {
     }
 
     public class Camera : Behaviour {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public int pixelWidth;
         public int pixelHeight;
