@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -9,10 +8,7 @@ using Xunit;
 public class LocalizationTests {
     [Fact]
     public void AwakenedControllerFormatsTheEnglishTable() {
-        Host.Clear();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-        var controller = new GameObject("LocalizationController").AddComponent<LocalizationController>();
-        Host.Load();
+        var controller = TestScene.LoadAlone<LocalizationController>();
 
         Assert.Equal("Level 2", controller.GetLocalizedTextValue("level", 2));
         Assert.Equal("#missing#", controller.GetLocalizedTextValue("missing"));
@@ -20,11 +16,8 @@ public class LocalizationTests {
 
     [Fact]
     public void AnUnknownLanguageFallsBackToEnglish() {
-        Host.Clear();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         Application.systemLanguage = SystemLanguage.French;
-        var controller = new GameObject("LocalizationController").AddComponent<LocalizationController>();
-        Host.Load();
+        var controller = TestScene.LoadAlone<LocalizationController>();
         Application.systemLanguage = SystemLanguage.English;
 
         Assert.Equal("Level 3", controller.GetLocalizedTextValue("level", 3));

@@ -5,14 +5,6 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 public class PoolTests {
-    private static SoundController LoadSoundController() {
-        Host.Clear();
-        Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
-        var sound = new GameObject("SoundController").AddComponent<SoundController>();
-        Host.Load();
-        return sound;
-    }
-
     private static void Frames(int count) {
         for (int i = 0; i < count; i++) {
             Host.Frame();
@@ -21,7 +13,7 @@ public class PoolTests {
 
     [Fact]
     public void PlaySoundTakesAFreeSourceAndFreesItAfterTheClip() {
-        SoundController sound = LoadSoundController();
+        SoundController sound = TestScene.LoadAlone<SoundController>();
         var clip = new AudioClip { name = "soundHit", length = 0.5f };
         sound.PlaySound(new List<AudioClip> { clip }, 0.5f);
 
@@ -36,7 +28,7 @@ public class PoolTests {
 
     [Fact]
     public void FadeSoundStepsTheVolumeToItsTargetAndStopSoundFreesTheSource() {
-        SoundController sound = LoadSoundController();
+        SoundController sound = TestScene.LoadAlone<SoundController>();
         var music = new AudioClip { name = "musicTheme", length = 60f };
         sound.PlaySound(new List<AudioClip> { music }, 1f, true);
         AudioSource source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip == music);
@@ -56,7 +48,7 @@ public class PoolTests {
 
     [Fact]
     public void TheSoundPoolGrowsToFifteenAndNoFurther() {
-        SoundController sound = LoadSoundController();
+        SoundController sound = TestScene.LoadAlone<SoundController>();
         var clip = new AudioClip { name = "soundTick", length = 1f };
         for (int i = 0; i < 20; i++) {
             sound.PlaySound(new List<AudioClip> { clip });

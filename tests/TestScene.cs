@@ -18,6 +18,15 @@ static class TestScene {
         return Scene.Load();
     }
 
+    /// <summary>A scene of one object holding T, with its own PlayerPrefs folder.</summary>
+    public static T LoadAlone<T>() where T : MonoBehaviour {
+        Host.Clear();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        T component = new GameObject(typeof(T).Name).AddComponent<T>();
+        Host.Load();
+        return component;
+    }
+
     public static BlockController[] Blocks() => Object.FindObjectsOfType<BlockController>();
 
     public static BlockController Block(BlockType type) => Blocks().First(b => b.BlockType == type);
