@@ -167,7 +167,7 @@ public class SoundController : Singleton<SoundController>
                     // Looping music gets no end coroutine and holds its source until StopSound.
                     if (loop)
                         break;
-                    StartCoroutine(EndMusic(p, clips));
+                    StartCoroutine(EndMusic(p, new List<AudioClip>(clips)));
                     return;
                 }
                 else
@@ -196,6 +196,7 @@ public class SoundController : Singleton<SoundController>
         if (_sources.Count > DEFAULT_AUDIO_SOURCE)
         {
             _sources.Remove(source);
+            _fadingInfo.RemoveAll(info => info.source == source);
             Destroy(source);
         }
     }
@@ -214,9 +215,10 @@ public class SoundController : Singleton<SoundController>
     {
         if (source != null)
         {
-            yield return new WaitForSeconds(source.clip.length);
-            // The source may have been destroyed during the wait.
-            if (source != null)
+            AudioClip clip = source.clip;
+            yield return new WaitForSeconds(clip.length);
+            // The source may have been destroyed, or stopped and given a new clip, during the wait.
+            if (source != null && source.clip == clip)
             {
                 source.clip = null;
                 RemoveAudioSource(source);
@@ -229,7 +231,7 @@ public class SoundController : Singleton<SoundController>
         if (source != null)
         {
             yield return new WaitForSeconds(source.clip.length);
-            // This removes from the caller's list. The next clip plays looping, so no later
+            // This removes from Play's copy of the list. The next clip plays looping, so no later
             // EndMusic is scheduled.
             clips.RemoveAt(0);
             if (clips.Count > 0)

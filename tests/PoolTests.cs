@@ -29,6 +29,9 @@ public class PoolTests {
     [Fact]
     public void FadeSoundStepsTheVolumeToItsTargetAndStopSoundFreesTheSource() {
         SoundController sound = TestScene.LoadAlone<SoundController>();
+        for (int i = 0; i < 5; i++) {
+            sound.PlaySound(new List<AudioClip> { new AudioClip { name = "soundRain", length = 60f } });
+        }
         var music = new AudioClip { name = "musicTheme", length = 60f };
         sound.PlaySound(new List<AudioClip> { music }, 1f, true);
         AudioSource source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip == music);
@@ -41,9 +44,29 @@ public class PoolTests {
         Frames(1);
         Assert.Equal(0.3f, source.volume);
 
+        sound.FadeSound(music, 1f, 0.25f);
         sound.StopSound(music);
         Assert.False(source.isPlaying);
         Assert.Null(source.clip);
+        // The sixth source is destroyed, and its fade with it.
+        Assert.Equal(5, Object.FindObjectsOfType<AudioSource>().Length);
+        Frames(2);
+        Assert.Equal(0.3f, source.volume);
+    }
+
+    [Fact]
+    public void APlaylistPlaysItsClipsInTurnAndStaysWholeForTheNextPlay() {
+        SoundController sound = TestScene.LoadAlone<SoundController>();
+        var playlist = new List<AudioClip> { new AudioClip { name = "musicOne", length = 1f }, new AudioClip { name = "musicTwo", length = 1f } };
+        sound.PlaySound(playlist);
+        Frames(61);
+        Assert.Equal(2, playlist.Count);
+        Assert.False(sound.IsPlaying(playlist[0]));
+        Assert.True(sound.IsPlaying(playlist[1]));
+
+        sound.StopSound(playlist[1]);
+        sound.PlaySound(playlist);
+        Assert.True(sound.IsPlaying(playlist[0]));
     }
 
     [Fact]
