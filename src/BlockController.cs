@@ -247,19 +247,23 @@ public class BlockController : MonoBehaviour {
 			Singleton<CameraShake>.Instance.VibrateForTime(0.25f);
 		} else {
 			// Strength may exceed the remaining value, so the value can go negative; the check
-			// below uses <= 0.
-			_blockValue = _blockValue - GameController.PlayerStrength;
+			// below uses <= 0. The step is read one point into the tap, so it is the first band
+			// edge below the value before it; reaching that edge moves the damage on, whether the
+			// tap lands on it or passes it.
+			_blockValue = _blockValue - 1;
+			int valueStep = GetBlockValueStep ();
+			_blockValue = _blockValue + 1 - GameController.PlayerStrength;
 			LaunchBlockBreak();
 			if (_blockValue <= 0) {
 				Singleton<GridController>.Instance.GetBlockResource (this);
 			} else {
 				if (_blockType != BlockType.Wood) {
 					// Only one stage advances per tap, even if one hit crosses several thresholds.
-					if (_blockStatus.Equals (BlockStatus.Perfect) && _blockValue <= GetBlockValueStep ()) {
+					if (_blockStatus.Equals (BlockStatus.Perfect) && _blockValue <= valueStep) {
 						SetBlockDamage (BlockStatus.Good);
-					} else if (_blockStatus.Equals (BlockStatus.Good) && _blockValue <= GetBlockValueStep ()) {
+					} else if (_blockStatus.Equals (BlockStatus.Good) && _blockValue <= valueStep) {
 						SetBlockDamage (BlockStatus.Bad);
-					} else if (_blockStatus.Equals (BlockStatus.Bad) && _blockValue <= GetBlockValueStep ()) {
+					} else if (_blockStatus.Equals (BlockStatus.Bad) && _blockValue <= valueStep) {
 						SetBlockDamage (BlockStatus.Destroy);
 					}
 				}

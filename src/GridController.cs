@@ -212,6 +212,7 @@ public class GridController : Singleton<GridController> {
         
         // Wood
         if (rateWood > 0f) {
+            rateIndexSupp = rateWood;
             if ( 0 <= rand && rand <= rateWood) {
                 return BlockType.Wood;
             }
@@ -220,7 +221,7 @@ public class GridController : Singleton<GridController> {
         // Iron
         if (rateIron > 0f) {
             // The iron band begins at the wood rate even when wood's rate is 0.
-            rateIndexSupp = rateWood + rateIron;
+            rateIndexSupp += rateIron;
             if (rateWood < rand && rand <= rateIndexSupp) {
                 return BlockType.Iron;
             }

@@ -213,8 +213,9 @@ public class UpgradeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Each cost is compared with the PlayerPrefs total for its resource type. A missing key reads
-    /// as 0, so any positive cost fails. A type outside the four cases leaves its flag false.
+    /// Each cost is compared with the PlayerPrefs total for its resource type; when both costs share
+    /// a type, the second is compared with what the first leaves. A missing key reads as 0, so any
+    /// positive cost fails. A type outside the four cases leaves its flag false.
     /// </summary>
     private bool CheckResources()
     {
@@ -268,10 +269,11 @@ public class UpgradeController : MonoBehaviour
                 break;
         }
 
+        int spentUp = _resourceData.resTypeDown == _resourceData.resTypeUp ? _resourceData.resValueUp : 0;
         switch (_resourceData.resTypeDown)
         {
             case ResourcesType.Wood:
-                if (_resourceData.resValueDown <= PlayerPrefs.GetInt("playerPrefsKeyWoodResources"))
+                if (_resourceData.resValueDown + spentUp <= PlayerPrefs.GetInt("playerPrefsKeyWoodResources"))
                 {
                     canUpgradeDown = true;
                 }
@@ -282,7 +284,7 @@ public class UpgradeController : MonoBehaviour
                 break;
 
             case ResourcesType.Iron:
-                if (_resourceData.resValueDown <= PlayerPrefs.GetInt("playerPrefsKeyIronResources"))
+                if (_resourceData.resValueDown + spentUp <= PlayerPrefs.GetInt("playerPrefsKeyIronResources"))
                 {
                     canUpgradeDown = true;
                 }
@@ -293,7 +295,7 @@ public class UpgradeController : MonoBehaviour
                 break;
 
             case ResourcesType.Gold:
-                if (_resourceData.resValueDown <= PlayerPrefs.GetInt("playerPrefsKeyGoldResources"))
+                if (_resourceData.resValueDown + spentUp <= PlayerPrefs.GetInt("playerPrefsKeyGoldResources"))
                 {
                     canUpgradeDown = true;
                 }
@@ -304,7 +306,7 @@ public class UpgradeController : MonoBehaviour
                 break;
 
             case ResourcesType.Diamond:
-                if (_resourceData.resValueDown <= PlayerPrefs.GetInt("playerPrefsKeyDiamondResources"))
+                if (_resourceData.resValueDown + spentUp <= PlayerPrefs.GetInt("playerPrefsKeyDiamondResources"))
                 {
                     canUpgradeDown = true;
                 }

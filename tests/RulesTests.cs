@@ -31,12 +31,24 @@ public class RulesTests {
             Assert.InRange(spawned.Count(t => t == rate.Key) / 4000f, rate.Value - 0.025f, rate.Value + 0.025f);
         }
         Assert.DoesNotContain(BlockType.Creeper, spawned);
+
+        // With no iron, gold's band begins where wood's ends.
+        BlockData levelOne = Constants.blocks[1];
+        Constants.blocks[1].iron = 0;
+        GameController.PlayerLevel = 1;
+        try {
+            spawned = Enumerable.Range(0, 4000).Select(i => (BlockType)spawn.Invoke(Singleton<GridController>.Instance, null)).ToArray();
+        } finally {
+            Constants.blocks[1] = levelOne;
+        }
+        Assert.InRange(spawned.Count(t => t == BlockType.Gold) / 4000f, 0.025f, 0.075f);
     }
 
     [Theory]
     [InlineData(BlockType.Gold, 5, new[] { "gold0", "gold1", "gold1", "gold2", "gold2", "gold3", "gold3" })]
     [InlineData(BlockType.Diamond, 20, new[] { "diamond0", "diamond1", "diamond1", "diamond2", "diamond2", "diamond3", "diamond3" })]
     [InlineData(BlockType.Iron, 5, new[] { "iron1" })]
+    [InlineData(BlockType.Iron, 2, new[] { "iron0", "iron1", "iron2", "iron3" })]
     public void DamageMovesOneBandPerTapAtEachQuarterAndTheLastTapCollects(BlockType type, int strength, string[] sprites) {
         Scene scene = TestScene.Load();
         scene.Click("Play");
@@ -53,7 +65,7 @@ public class RulesTests {
     }
 
     [Fact]
-    public void CostsOfOneTypeAreEachCheckedAgainstTheStockAndBothSpent() {
+    public void CostsAreCheckedAgainstTheStockAndBothSpent() {
         Scene scene = TestScene.Load(1, ("playerPrefsKeyWoodResources", 200), ("playerPrefsKeyIronResources", 10));
         scene.Click("Shop");
         UpgradeController card = scene.Get<UpgradeController>("PickaxeCard");
