@@ -23,7 +23,8 @@ public class RulesTests {
         TestScene.Load();
         GameController.PlayerLevel = 10;
         MethodInfo spawn = typeof(GridController).GetMethod("RandomBlockSpawn", BindingFlags.Instance | BindingFlags.NonPublic);
-        BlockType[] spawned = Enumerable.Range(0, 4000).Select(i => (BlockType)spawn.Invoke(Singleton<GridController>.Instance, null)).ToArray();
+        BlockType[] Draw() => Enumerable.Range(0, 4000).Select(i => (BlockType)spawn.Invoke(Singleton<GridController>.Instance, null)).ToArray();
+        BlockType[] spawned = Draw();
 
         // Level 10: wood 5, iron 15, gold 30, diamond 40, creeper 0, ghast 10 (per cent).
         var rates = new Dictionary<BlockType, float> { { BlockType.Wood, 0.05f }, { BlockType.Iron, 0.15f }, { BlockType.Gold, 0.30f }, { BlockType.Diamond, 0.40f }, { BlockType.Ghast, 0.10f } };
@@ -37,7 +38,7 @@ public class RulesTests {
         Constants.blocks[1].iron = 0;
         GameController.PlayerLevel = 1;
         try {
-            spawned = Enumerable.Range(0, 4000).Select(i => (BlockType)spawn.Invoke(Singleton<GridController>.Instance, null)).ToArray();
+            spawned = Draw();
         } finally {
             Constants.blocks[1] = levelOne;
         }
