@@ -110,14 +110,14 @@ public class EnvironmentController : Singleton<EnvironmentController> {
     }
     
     public void GenerateLava() {
-        for (int rows = 0; rows < 8; rows++) {
-            for (int cols = 0; cols < 6; cols++) {
+        for (int rows = 0; rows < Constants.ROW; rows++) {
+            for (int cols = 0; cols < Constants.COL; cols++) {
                 // Only the two rumbling columns get lava, one block per row, each placed on the
                 // same 256 x 240 spacing the blocks use.
                 if (cols == _columnLeft || cols == _columnRight) {
                     var lavaBlock = GetLavaBlock();
                     lavaBlock.SetActive(true);
-                    lavaBlock.transform.position = new Vector2(Constants.GRID_ORIGIN_POS.x + (256 * cols), Constants.GRID_ORIGIN_POS.y + (240 * rows));
+                    lavaBlock.transform.position = new Vector2(Constants.GRID_ORIGIN_POS.x + (Constants.BLOCK_SIZE_X * cols), Constants.GRID_ORIGIN_POS.y + (Constants.BLOCK_SIZE_Y * rows));
                     lavaBlock.GetComponent<Animator>().SetTrigger("Lava_Spawn");
                 }
             }

@@ -80,7 +80,7 @@ public class GameController : Singleton<GameController> {
                                         Singleton<ParticlesController>.Instance.LaunchSmoke(_camera.ScreenToWorldPoint(Input.touches[i].position));
                                         Singleton<SoundController>.Instance.PlaySound(new List<AudioClip> { Singleton<ResourcesController>.Instance.AudioBurn }, 1f, false);
                                         Singleton<CameraShake>.Instance.VibrateForTime(0.25f);
-                                        Singleton<HudController>.Instance.DecreaseLife(4);
+                                        Singleton<HudController>.Instance.DecreaseLife(Constants.LAVA_POWER);
                                     }
                                 }
                             }
@@ -113,7 +113,7 @@ public class GameController : Singleton<GameController> {
         _isTimerRunning = false;
         // 20 s base time plus the clock upgrade. This must match the value that
         // HudController.Initialize uses for its timer.
-        _currentTimer = 20f + PlayerTimerUpgrade;
+        _currentTimer = Constants.DEFAULT_TIMER + PlayerTimerUpgrade;
         // StartGame sets PlayerLevel before this call, and the block mix depends on it.
         Singleton<GridController>.Instance.InitializeGrid();
         _canPlay = true;

@@ -17,14 +17,14 @@ public class GridController : Singleton<GridController> {
 
     private void Awake() {
         _BlocksPool = new List<GameObject>();
-        _blocks = new BlockController[8, 6];
+        _blocks = new BlockController[Constants.ROW, Constants.COL];
     }
 
     public void CreateGrid() {
         if (_BlocksPool.Count <= 0) {
             _BlocksPool = new List<GameObject>();
-            for (int rows = 0; rows < 8; rows++) {
-                for (int cols = 0; cols < 6; cols++) {
+            for (int rows = 0; rows < Constants.ROW; rows++) {
+                for (int cols = 0; cols < Constants.COL; cols++) {
                     var block = Instantiate(_BlockPrefab);
                     block.transform.parent = _BlocksContainer.transform;
                     _BlocksPool.Add(block);
@@ -49,8 +49,8 @@ public class GridController : Singleton<GridController> {
         if (_blocks[0, 0] != null) {
             int blockIndex = 0;
             _listCreationBlocks = InitBlockType();
-            for (int rows = 0; rows < 8; rows++) {
-                for (int cols = 0; cols < 6; cols++) {
+            for (int rows = 0; rows < Constants.ROW; rows++) {
+                for (int cols = 0; cols < Constants.COL; cols++) {
                     // Assumes InitBlockType returns at least 48 entries. Fewer would run past the
                     // end of the list.
                     _blocks[rows, cols].InitializeBlock(Constants.GRID_ORIGIN_POS, rows, cols, _listCreationBlocks[blockIndex]);
@@ -176,7 +176,7 @@ public class GridController : Singleton<GridController> {
     }
 
     public void GetBlockResource(BlockController block) {
-        Singleton<HudController>.Instance.AddResources(block.BlockType, 1);
+        Singleton<HudController>.Instance.AddResources(block.BlockType, Constants.DEFAULT_RESOURCES_GATHER);
         RemoveBlockFromGrid(block);
     }
     
@@ -279,8 +279,8 @@ public class GridController : Singleton<GridController> {
     }
     
     public void StartRumble(int colLeft, int colRight) {
-        for (int rows = 0; rows < 8; rows++) {
-            for (int cols = 0; cols < 6; cols++) {
+        for (int rows = 0; rows < Constants.ROW; rows++) {
+            for (int cols = 0; cols < Constants.COL; cols++) {
                 if (cols == colLeft || cols == colRight) {
                     // Enemies and resources use different rumble triggers.
                     if (_blocks[rows, cols].gameObject.activeSelf) {
@@ -296,8 +296,8 @@ public class GridController : Singleton<GridController> {
     }
 
     public void StopRumble(int colLeft, int colRight) {
-        for (int rows = 0; rows < 8; rows++) {
-            for (int cols = 0; cols < 6; cols++) {
+        for (int rows = 0; rows < Constants.ROW; rows++) {
+            for (int cols = 0; cols < Constants.COL; cols++) {
                 if (cols == colLeft || cols == colRight) {
                     if (_blocks[rows, cols].gameObject.activeSelf) {
                         _blocks[rows, cols].GetComponent<Animator>().SetTrigger("Stop_Rumble");
@@ -311,8 +311,8 @@ public class GridController : Singleton<GridController> {
     }
 
     public void EnableBoxCollider(int colLeft, int colRight) {
-        for (int rows = 0; rows < 8; rows++) {
-            for (int cols = 0; cols < 6; cols++) {
+        for (int rows = 0; rows < Constants.ROW; rows++) {
+            for (int cols = 0; cols < Constants.COL; cols++) {
                 if (cols == colLeft || cols == colRight) {
                     _blocks[rows, cols].GetComponent<BoxCollider2D>().enabled = true;
                 }

@@ -57,8 +57,8 @@ public class HudController : Singleton<HudController>
         _textGoldResources.text =_goldResources.ToString();
         _textDiamondResources.text =_diamondResources.ToString();
 
-        _timer = GameController.PlayerTimerUpgrade + 20f;
-        _lastTimer = GameController.PlayerTimerUpgrade + 20f;
+        _timer = GameController.PlayerTimerUpgrade + Constants.DEFAULT_TIMER;
+        _lastTimer = GameController.PlayerTimerUpgrade + Constants.DEFAULT_TIMER;
     
         _life = GameController.PlayerLife;
         for (int i = 0; i < _imagesLife.Length; i++) {
@@ -110,7 +110,7 @@ public class HudController : Singleton<HudController>
         // Runs once each time the timer crosses a whole second. In the last 5 s it pulses the
         // timer and plays a tick.
         if ((int)_timer < (int)_lastTimer) {
-            if (_timer <= 5f) {
+            if (_timer <= Constants.DEFAULT_WARNING_TIMER) {
                 _animatorTimer.SetTrigger("Timer_Pulse");
                 Singleton<SoundController>.Instance.PlaySound(new List<AudioClip>{Singleton<ResourcesController>.Instance.AudioTimer}, 1f, false);
             }

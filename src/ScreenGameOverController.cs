@@ -158,17 +158,17 @@ public class ScreenGameOverController : ScreenController {
 
         // Stock is capped at 9999. After capping, total minus haul can be below the real saved
         // value, so the count-up may start lower than what was shown before.
-        if (_woodInventory > 9999){
-            _woodInventory = 9999;
+        if (_woodInventory > Constants.DEFAULT_MAX_RESOURCES){
+            _woodInventory = Constants.DEFAULT_MAX_RESOURCES;
         }
-        if (_ironInventory > 9999){
-            _ironInventory = 9999;
+        if (_ironInventory > Constants.DEFAULT_MAX_RESOURCES){
+            _ironInventory = Constants.DEFAULT_MAX_RESOURCES;
         }
-        if (_goldInventory > 9999){
-            _goldInventory = 9999;
+        if (_goldInventory > Constants.DEFAULT_MAX_RESOURCES){
+            _goldInventory = Constants.DEFAULT_MAX_RESOURCES;
         }
-        if (_diamondInventory > 9999){
-            _diamondInventory = 9999;
+        if (_diamondInventory > Constants.DEFAULT_MAX_RESOURCES){
+            _diamondInventory = Constants.DEFAULT_MAX_RESOURCES;
         }
 
         // The coroutine waits 0.5 s, so the totals are already saved and the start values shown

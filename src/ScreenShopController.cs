@@ -183,7 +183,7 @@ public class ScreenShopController : ScreenController {
         _upgrades[choice].UpdateInventoryResources();
 
         // Level stops at 12, but tool levels keep rising on every purchase.
-        if (_level < 12){
+        if (_level < Constants.DEFAULT_MAX_LEVEL){
             _level++;
 
             PlayerPrefs.SetInt("playerPrefsKeyLevel", _level);

@@ -145,7 +145,7 @@ public class UpgradeController : MonoBehaviour
 
         // 4 is the top level, so at level 4 the "next" label repeats the current level instead of
         // showing 5.
-        if (_upgradeLevel < 4)
+        if (_upgradeLevel < Constants.DEFAULT_MAX_UPGRADE_LEVEL)
         {
             _textLevelNext.text = Singleton<LocalizationController>.Instance.GetLocalizedTextValue("level", _upgradeLevel + 1);
         }
@@ -159,7 +159,7 @@ public class UpgradeController : MonoBehaviour
     {
         // This checks _upgradeData.level, not the level passed to Initialize. When the two differ,
         // the max-level panel follows the data.
-        if (_upgradeData.level == 4)
+        if (_upgradeData.level == Constants.DEFAULT_MAX_UPGRADE_LEVEL)
         {
             _buttonUpgrade.GetComponent<Image>().material = Singleton<ResourcesController>.Instance.MaterialGreyTint;
 
@@ -188,14 +188,14 @@ public class UpgradeController : MonoBehaviour
                 _textUpgradeInfo.color = Constants.GREY_COLOR_TEXT;
                 // The localized format receives colour, current value, colour, next value in that
                 // order. The key's text must use placeholders {0} to {3} to match.
-                _textUpgradeNext.text = Singleton<LocalizationController>.Instance.GetLocalizedTextValue(_wordingEffect, "#534843", _currentEffect, "#534843", _nextEffect);
+                _textUpgradeNext.text = Singleton<LocalizationController>.Instance.GetLocalizedTextValue(_wordingEffect, Constants.GREY_COLOR_HEX, _currentEffect, Constants.GREY_COLOR_HEX, _nextEffect);
             }
             else
             {
                 _buttonUpgrade.GetComponent<Image>().material = Singleton<ResourcesController>.Instance.MaterialGreenTint;
 
                 _textUpgradeInfo.color = Constants.YELLOW_COLOR_TEXT;
-                _textUpgradeNext.text = Singleton<LocalizationController>.Instance.GetLocalizedTextValue(_wordingEffect, "#FFCC00", _currentEffect, "#98DF2C", _nextEffect);
+                _textUpgradeNext.text = Singleton<LocalizationController>.Instance.GetLocalizedTextValue(_wordingEffect, Constants.YELLOW_COLOR_HEX, _currentEffect, Constants.GREEN_COLOR_HEX, _nextEffect);
             }
         }
 
