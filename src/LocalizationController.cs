@@ -110,7 +110,7 @@ public class LocalizationController : Singleton<LocalizationController>
 		// Throws if Localization/<language> has no TextAsset. Each top-level JSON key becomes a
 		// lookup key, and duplicate keys make Add throw.
 		JSONNode jsonFile = JSON.Parse(Resources.Load<TextAsset>("Localization/" + _currentLanguage).text);
-		_localizedText = new Dictionary<string, string>((int)jsonFile.Count);
+		_localizedText = new Dictionary<string, string>(jsonFile.Count);
 		foreach (KeyValuePair<string, JSONNode> kvp in jsonFile.AsObject)
 		{
 			_localizedText.Add(kvp.Key, (string)kvp.Value);

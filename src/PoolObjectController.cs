@@ -102,7 +102,7 @@ public class PoolObjectController : MonoBehaviour
 
     private GameObject AddObject(PoolObjectItem item)
     {
-        GameObject curObj = Instantiate(item.objectToPool) as GameObject;
+        GameObject curObj = Instantiate(item.objectToPool);
 
         if (item.objectParent != null)
             curObj.transform.SetParent(item.objectParent);
