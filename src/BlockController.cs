@@ -151,7 +151,7 @@ public class BlockController : MonoBehaviour {
                 _EnemyRender.sprite = _ghastBlocks[0];
                 _EnemyFrontRender.sprite = _ghastBlocks[1];
                 _blockAnimator.SetTrigger("Enemy_Idle");
-                _blockValue = Constants.SLIME_POWER;
+                _blockValue = Constants.GHAST_POWER;
                 break;
 		}
 

@@ -51,10 +51,10 @@ public class Constants
 	public const int BLOCK_DIAMOND_DURABILITY = 160;
 
 	/// <summary>
-	/// Both values are life lost per enemy tap; the Ghast block uses SLIME_POWER.
+	/// Life lost per tap on a creeper, a ghast or lava.
 	/// </summary>
 	public const int CREEPER_POWER = 1;
-	public const int SLIME_POWER = 2;
+	public const int GHAST_POWER = 2;
 	public const int LAVA_POWER = 4;
 
 	public const int STRENGTH_WOOD_UPGRADE = 1;
