@@ -42,8 +42,8 @@ public class Constants
 	public const float LAVA_WARNING_TIME = 3.0f;
 
 	/// <summary>
-	/// These values are hits at strength 1. Each pickaxe strength step matches one tier: 5 hits
-	/// break diamond at strength 40 when untouched (160 / 40 = 4 taps, exact).
+	/// These values are hits at strength 1. Each pickaxe strength step matches one tier: 4 taps
+	/// break diamond at strength 40 when untouched (160 / 40, exact).
 	/// </summary>
 	public const int BLOCK_WOOD_DURABILITY = 1;
 	public const int BLOCK_IRON_DURABILITY = 10;
